@@ -191,6 +191,11 @@ namespace ProductConsoleClient
 
             // Get Product Id=7 Before Updating
             product = await getProduct(7);
+            if (product == null)
+            {
+                Console.WriteLine("ERROR:  Product Not Updated.");
+                return null;
+            }
             product.Name = "UPDATED Product 7 Name";
             product.Price = 9999.9M;
 
@@ -222,10 +227,20 @@ namespace ProductConsoleClient
 
             // Get Products Before Updating
             Product product1 = await getProduct(4);
+            if (product1 == null)
+            {
+                Console.WriteLine("ERROR:  Products Not Updated.");
+                return;
+            }
             product1.Name = "UPDATED Product 4 Name";
             products.Add(product1);
 
             Product product2 = await getProduct(5);
+            if (product2 == null)
+            {
+                Console.WriteLine("ERROR:  Products Not Updated.");
+                return;
+            }
             product2.Name = "UPDATED Product 5 Name";
             product2.Price = 9999.9M;
             products.Add(product2);

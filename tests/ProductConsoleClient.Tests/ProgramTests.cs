@@ -94,6 +94,12 @@ namespace ProductConsoleClient.Tests
         [Fact]
         public async Task UpdateProductsStoresProducts4And5()
         {
+            // Products 4 and 5 not yet held, then only product 4
+            await call("updateProducts");
+            await call<Product>("postProduct");
+            await call("updateProducts");
+            Assert.Equal("Added Product", (await call<Product>("getProduct", 4)).Name);
+
             await call<List<Product>>("postProducts");
             await call("updateProducts");
             Product product4 = await call<Product>("getProduct", 4);
@@ -107,6 +113,9 @@ namespace ProductConsoleClient.Tests
         [Fact]
         public async Task UpdateProductStoresProduct7()
         {
+            // Product 7 not yet held
+            Assert.Null(await call<Product>("updateProduct"));
+
             await call<List<Product>>("postProducts");
             await call<Product>("postProduct");
             Product product = await call<Product>("updateProduct");
