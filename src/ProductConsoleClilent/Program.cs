@@ -77,8 +77,7 @@ namespace ProductConsoleClient
              request = new HttpRequestMessage(HttpMethod.Get, serviceUrl + "/GetAllProducts");
              response = await client.SendAsync(request);
 
-            bool result = response.IsSuccessStatusCode;
-            if (!result)
+            if (!response.IsSuccessStatusCode)
             {
                 Console.WriteLine("ERROR:  Product Data Not Found");
             }
@@ -247,8 +246,7 @@ namespace ProductConsoleClient
 
             //Send PUT Request - Passing a Payload of Product
             response = await client.PutAsJsonAsync(serviceUrl + "/PutProducts", products);
-            bool result = response.IsSuccessStatusCode;
-            if (!result)
+            if (!response.IsSuccessStatusCode)
             {
                 Console.WriteLine("ERROR:  Products Not Updated.");
             }
